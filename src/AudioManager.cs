@@ -8,6 +8,9 @@ using System.Collections.Generic;
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
+	// Indexes into Sounds; the callers that pass plain numbers use 0, 2, 3, 7, 8 and 10 to 13.
+	public enum AudioSFX { Spin1 = 1, Spin2 = 4, Spin3 = 5, AnimBigWin = 6, AnimHugeWin = 9, AnimFreeSpins = 14, LevelUp = 15, SFX_STOP = 16 }
+
 	public AudioClip[] Sounds;
 	public AudioClip[] Music;
 	public int NumSFXSources = 16;
@@ -70,6 +73,10 @@ public class AudioManager : MonoBehaviour
 				break;
 			}
 		}
+	}
+
+	public void PlaySFXOneShot(AudioSFX sound) {
+		PlaySFXOneShot((int)sound);
 	}
 
 	public void PlayMusic(int musicIndex, bool loop) {

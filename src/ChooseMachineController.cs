@@ -47,7 +47,7 @@ public class ChooseMachineController : MonoBehaviour
 
         // Touch and directional input take turns. A mouse or touch press switches to touch mode,
         // and the next arrow or stick press switches back to button selection.
-        if (MenuSystem.GetMenuState() == MenuController.MenuState.ChooseMachine)
+        if (MenuSystem.GetMenuState() == MenuController.MenuStates.MainMenu)
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -103,6 +103,7 @@ public class ChooseMachineController : MonoBehaviour
         for (int i = 0; i < MachinesObject.MachinesData.Length; i++)
         {
             SlotMachineData dat = MachinesObject.MachinesData[i];
+            dat.LoadCSVData();
 
             // UnlockedMachines holds machine indices. DEBUG or SHOWALL unlocks every machine on
             // screen but does not add them to the saved list.

@@ -25,6 +25,7 @@ public class MenuController : MonoBehaviour
         InGame,
 
         None,
+        Loading,
     }
 
     /// <summary>

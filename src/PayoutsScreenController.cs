@@ -16,7 +16,7 @@ public class PayoutsScreenController : MonoBehaviour
     {
         int machine = GlobalVars.Instance.Player.SelectedMachine;
 
-		if (Machine.MachinesData[machine].gameType == GameType.Slot)
+		if (Machine.MachinesData[machine].gameType == GameType.SlotMachine)
 		{
 			// SET UP ALL the payouts
 			int SymbolCount = Machine.MachinesData[machine].Symbols.Length - 1;

@@ -6,6 +6,7 @@ using UnityEngine;
 public enum Value
 {
 	_2, _3, _4, _5, _6, _7, _8, _9, _10, J, Q, K, A,
+	Ten = _10, Jack = J, Queen = Q, King = K, Ace = A,
 	_0 = -1,	// Card Back
 	_card = -3,	// JOKER (technically same value as ACES)
 	_joker = -2	// JOKER (technically same value as EVERYTHING)

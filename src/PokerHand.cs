@@ -64,15 +64,15 @@ public class Hand
 
     int[] findIdxAry;
     /// <summary>
-    /// Compares fixed value positions in the sorted copy, so it depends on the declared order of
-    /// Value. It marks all five cards.
+    /// With Ace the highest Value, the sorted copy of a royal flush reads A K Q J 10, all of one
+    /// suit. It marks all five cards.
     /// </summary>
     bool IsRoyalFlush()
     {
-        if (sortCloneCards[0].value == Value.King && sortCloneCards[1].value == Value.Queen && sortCloneCards[2].value == Value.Jack &&
-            sortCloneCards[3].value == Value.Ten && sortCloneCards[4].value == Value.Ace)
+        if (sortCloneCards[0].value == Value.Ace && sortCloneCards[1].value == Value.King && sortCloneCards[2].value == Value.Queen &&
+            sortCloneCards[3].value == Value.Jack && sortCloneCards[4].value == Value.Ten && IsFlush())
         {
-            findIdxAry = new int[] { 1,1,1,1,1};
+            Array.Fill(findIdxAry, 1);
             return true;
         }
         return false;
@@ -80,7 +80,7 @@ public class Hand
     bool IsStraightFlush()
     {
         if (IsStraight() && IsFlush()) {
-            findIdxAry = new int[] { 1, 1, 1, 1, 1 };
+            Array.Fill(findIdxAry, 1);
             return true; }
         return false;
     }
@@ -117,7 +117,7 @@ public class Hand
     bool IsFullHouse()
     {
         if (IsTwoPair() && IsThreeOfAKind()) {
-            findIdxAry = new int[] { 1, 1, 1, 1, 1 };
+            Array.Fill(findIdxAry, 1);
             return true;
         }
         return false;
@@ -134,7 +134,7 @@ public class Hand
         }
 
         if (bCheck)
-            findIdxAry = new int[] { 1, 1, 1, 1, 1 };
+            Array.Fill(findIdxAry, 1);
 
         return true;
     }
@@ -151,7 +151,7 @@ public class Hand
 
         }
         if (bCheck)
-            findIdxAry = new int[] { 1, 1, 1, 1, 1 };
+            Array.Fill(findIdxAry, 1);
         return true;
     }
     bool IsThreeOfAKind(bool bCheck = false)

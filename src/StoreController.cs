@@ -84,7 +84,7 @@ public class StoreController : MonoBehaviour {
 			BraneDexIAPStore.BraneDexProduct product;
 			BraneDexIAPStore.Instance.BraneDexProducts.TryGetValue(GlobalVars.Instance.AmazonSkus[i],out product);
 			// Only consumables and the store sale, best-value and most-popular types are listed.
-			if(product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.Consumable || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreSaleItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreBestValueItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreBestValueSaleItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreMostPopularItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreMostPopularSaleItem)
+			if(product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreRegularItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreSaleItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreBestValueItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreBestValueSaleItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreMostPopularItem || product.ItemType == BraneDexIAPStore.BraneDexProduct.ProductType.StoreMostPopularSaleItem)
             {
 				products.Add(product);
 				// TotalProducts is never reset, so it grows each time the list is rebuilt.

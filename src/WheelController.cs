@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using SFXSounds = AudioManager.AudioSFX;
 
 /// <summary>
 /// Drives one reel. ReelSymbols holds SymbolsToSpin filler slots plus one window of Icons.Length; a
@@ -74,7 +75,7 @@ public class WheelController : MonoBehaviour
 
         switch (machineData.gameType)
         {
-            case GameType.Reel:
+            case GameType.SlotMachine:
                 SymbolsToSpin = 50;
                 break;
 
