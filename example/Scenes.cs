@@ -126,7 +126,7 @@ public static class Scenes
 				m.Special1 = "Poker";
 				m.Symbols = Enumerable.Range(0, 52).Select(i => new SlotMachineData.SymbolInfo
 				{
-					value = (Value)(i % 13), suit = (Suit)(i / 13), Icon = Art(((Value)(i % 13)).ToString().TrimStart('_') + " of " + (Suit)(i / 13))
+					value = (Value)(i % 13), suit = (Suit)(i / 13), Icon = Art("2 3 4 5 6 7 8 9 10 J Q K A".Split(' ')[i % 13] + " of " + (Suit)(i / 13))
 				}).ToArray();
 			}
 			else
