@@ -105,17 +105,16 @@ public static class Program
 			if (column.Any()) lines.Add(go.name + ": " + string.Join(" | ", column.Select(r => r.sprite?.name)));
 			InputField field = go.GetComponent<InputField>();
 			if (field != null) lines.Add(go.name + ": \"" + field.text + "\"");
+			seen[go.name] = seen.GetValueOrDefault(go.name) + 1;
+			string label = go.name + (seen[go.name] > 1 ? "#" + seen[go.name] : "");
+			if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject == go) lines.Add("selected: " + label);
 			Selectable selectable = go.GetComponent<Selectable>();
 			if (selectable != null && selectable.IsInteractable())
 			{
-				seen[go.name] = seen.GetValueOrDefault(go.name) + 1;
-				string label = go.name + (seen[go.name] > 1 ? "#" + seen[go.name] : "");
 				Toggle toggle = go.GetComponent<Toggle>();
 				clickable.Add(toggle != null ? label + (toggle.isOn ? " (on)" : " (off)") : label);
 			}
 		}
-		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
-		if (selected != null) lines.Add("selected: " + selected.name);
 		lines.Add("buttons: " + string.Join(", ", clickable));
 		return string.Join("\n", lines);
 	}
