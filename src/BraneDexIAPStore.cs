@@ -94,6 +94,7 @@ public class BraneDexIAPStore : MonoBehaviour {
     void Start()
     {        
         LoadingState = LoadingStates.Initializing;
+        myIAP = new AppStore();
         Debug.Log("AmazonIap branedex Start");
     }
 

@@ -85,11 +85,12 @@ public class LoadScreenController : MonoBehaviour
 		}
 		else if (LoadState == LoadingState.LoadingGameDataFinished)
 		{
-			// The IAP states only pass through, one frame each, with no work done.
+			// The IAP states take one frame each; IAPInit initializes the store.
 			LoadState = LoadingState.IAPInit;
 		}
 		else if (LoadState == LoadingState.IAPInit)
 		{
+			BraneDexIAPStore.Instance.Initialize();
 			LoadState = LoadingState.IAPInitFinished;
 		}
 		else if (LoadState == LoadingState.IAPInitFinished)
