@@ -40,6 +40,20 @@ public static class Game
 		Program.Start();
 	}
 
+	/// <summary>A save folder holding what an earlier launch saved.</summary>
+	public static string Saved(ulong chips, string machines = "0,1,", int level = 1)
+	{
+		string folder = NewSaveFolder();
+		Application.persistentDataPath = folder;
+		typeof(SaveManager).GetField("data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		SaveManager.SetInt("TotalLaunches", 1);
+		SaveManager.SetInt("Level", level);
+		SaveManager.SetString("Chips", chips.ToString());
+		SaveManager.SetString("Machines", machines);
+		SaveManager.Save();
+		return folder;
+	}
+
 	/// <summary>Runs the commands one by one and gives what the last one printed.</summary>
 	public static string Do(params string[] commands)
 	{
