@@ -14,6 +14,7 @@ public class PopupController : MonoBehaviour
     {
         if(GlobalVars.Instance.PopupNoticeImage != null)
         { 
+            PromoImage.sprite = Sprite.Create(GlobalVars.Instance.PopupNoticeImage, new Rect(0, 0, GlobalVars.Instance.PopupNoticeImage.width, GlobalVars.Instance.PopupNoticeImage.height), new Vector2(0f, 0f));
         }
     }
 

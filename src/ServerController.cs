@@ -104,6 +104,7 @@ public class ServerController : MonoBehaviour {
             WWW www = new WWW(GetPromoURL());
             yield return www;
             if(www.error == null) {
+                jsonPromo = www.text;
                 using (FileStream file = new FileStream(Application.persistentDataPath + "/" + GlobalVars.Instance.Promo.PromoFileName, FileMode.Create)) {
                     using (StreamWriter sw = new StreamWriter(file)) {
                         sw.Write(www.text);
@@ -117,6 +118,12 @@ public class ServerController : MonoBehaviour {
                 success = false;
                 error = www.error;
             }
+        } else {
+            WWW www = new WWW("file:///" + Application.persistentDataPath + "/" + GlobalVars.Instance.Promo.PromoFileName);
+            yield return www;
+            if(www.error == null) {
+                jsonPromo = www.text;
+            }
         }
 
         if(success) {
@@ -126,6 +133,9 @@ public class ServerController : MonoBehaviour {
             GlobalVars.Instance.ServerError = true;
             parsePromoJSON();
             OnPromoDataFinished(true, error);
+        }
+        if(!GlobalVars.Instance.ServerError) {
+            StartCoroutine(GlobalVars.Instance.LoadPopupNoticeImage());
         }
 
         GlobalVars.Instance.Promo.PromoVersion = GlobalVars.Instance.ServerPromoVersion;
@@ -289,6 +299,7 @@ public class ServerController : MonoBehaviour {
             GlobalVars.Instance.CodeList.Add(ttm);
         }
         
+        GetBannersFromServer();
         GlobalVars.Instance.GameData.VersionNumber = GlobalVars.Instance.ServerGameDataVersion;
 }
 
