@@ -150,6 +150,7 @@ public class DailyBonusController : MonoBehaviour
         {
             MenuSystem.GotoMainMenu();
         }
+        GlobalVars.Instance.ResetDailyBonusTime();
         GlobalVars.Instance.SaveData();
     }
 

@@ -268,7 +268,13 @@ public class GlobalVars : MonoBehaviour
 
 	public void ResetDailyBonusTime()
 	{
+		SetLong("DailyBonusTime", (ulong)DateTime.Now.Ticks);
+		SaveManager.Save();
+	}
 
+	public bool IsDailyBonusReady()
+	{
+		return DateTime.Now.Ticks - (long)GetLong("DailyBonusTime") >= DailyBonusMinutes * TimeSpan.TicksPerMinute;
 	}
 
 	/// <summary>

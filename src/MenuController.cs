@@ -116,6 +116,27 @@ public class MenuController : MonoBehaviour
                 ButtonsToDeactivateOnNetworkError[i].SetActive(false);
             }
         }
+
+        if (GlobalVars.Instance.IsFirstLogin())
+        {
+            GotoWelcome();
+            GlobalVars.Instance.ResetDailyBonusTime();
+        }
+        else if (GlobalVars.Instance.IsDailyBonusReady())
+        {
+            GotoDailyBonus();
+        }
+        else
+        {
+            if (GlobalVars.Instance.Promo.PromoOn == 1)
+            {
+                ShowPromoSale();
+            }
+            if (GlobalVars.Instance.PopupNoticeImage != null)
+            {
+                ShowPopUpNotice();
+            }
+        }
 	}
 
 	public void GotoMenu(MenuStates menuState)

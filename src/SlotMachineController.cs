@@ -854,7 +854,13 @@ public class SlotMachineController : MonoBehaviour
 
         ButtonSelectorController.Instance.SelectSpinButton();
 
-        if (keepPlaying)
+        if (keepPlaying && GlobalVars.Instance.PromoB.PromoOn == 1 && GlobalVars.Instance.PromoB.AdCount >= GlobalVars.Instance.PromoB.EveryOtherAd)
+        {
+            GlobalVars.Instance.PromoB.AdCount = 0;
+            GlobalVars.Instance.IsLevelUp = true;
+            MenuSystem.ShowPromoBSale(PromoCloseCallback);
+        }
+        else if (keepPlaying)
         {
             GotoNextSpinStateAfterAnim();
         }

@@ -26,7 +26,7 @@ public class SlotMachineTests
 	public void ASpinChargesBetTimesLinesAndPaysWhatTheLinesShow()
 	{
 		Game.Start(seed: 7);
-		Game.Do("click MachineCard(Clone)", "click SpinButton");
+		Game.Do("click CollectButton", "wait 3", "click MachineCard(Clone)", "click SpinButton");
 		Assert.Equal(25000ul - 50 * 9, Game.Player.Chips);
 		Game.Do("wait 5");
 		var slot = Object.FindObjectOfType<SlotMachineController>();

@@ -9,7 +9,7 @@ public class StartTests
 	{
 		Game.Start();
 		Assert.Equal("Main", EngineLoop.ActiveScene);
-		string screen = Game.Do("screen");
+		string screen = Game.Do("click CollectButton", "wait 3", "screen");
 		Assert.Equal(3, screen.Split('\n').Count(l => l.StartsWith("MachineTitle:")));
 		Assert.Contains("MachineCard(Clone)#3", screen);
 		Assert.Equal(25000ul, Game.Player.Chips);
