@@ -24,8 +24,11 @@ public static class Game
 
 	public static string NewSaveFolder() { return Path.Combine(Path.GetTempPath(), "slots-test-" + Guid.NewGuid()); }
 
-	/// <summary>Starts at the splash with the given save folder; server and device are settings.</summary>
-	public static void Start(string saveFolder = null, string server = null, string device = "PC", int seed = 1)
+	/// <summary>
+	/// Starts at the splash with the given save folder; server and device are settings. The server is
+	/// loopback, where nothing answers unless a test serves stubs/server, so no run calls the game's own addresses.
+	/// </summary>
+	public static void Start(string saveFolder = null, string server = "http://127.0.0.1:8642/", string device = "PC", int seed = 1)
 	{
 		foreach (var field in fresh)
 		{
