@@ -43,7 +43,14 @@ public static class Game
 		Program.Start();
 	}
 
-	/// <summary>A save folder holding what an earlier launch saved.</summary>
+	/// <summary>A first launch, past the welcome to the main menu.</summary>
+	public static void FirstLaunch(string saveFolder = null)
+	{
+		Start(saveFolder);
+		Do("click CollectButton", "wait 3");
+	}
+
+	/// <summary>A save folder holding what an earlier launch saved, its daily bonus taken just now.</summary>
 	public static string Saved(ulong chips, string machines = "0,1,", int level = 1)
 	{
 		string folder = NewSaveFolder();
@@ -53,6 +60,7 @@ public static class Game
 		SaveManager.SetInt("Level", level);
 		SaveManager.SetString("Chips", chips.ToString());
 		SaveManager.SetString("Machines", machines);
+		SaveManager.SetString("DailyBonusTime", DateTime.Now.Ticks.ToString());
 		SaveManager.Save();
 		return folder;
 	}

@@ -16,7 +16,7 @@ public class PlayTests
 	public void ALockedCardOnlyFailsUntilALevelGivesACreditThatUnlocksItForGood()
 	{
 		string save = Game.NewSaveFolder();
-		Game.Start(save);
+		Game.FirstLaunch(save);
 		Game.Do("click MachineCard(Clone)#3");
 		Assert.Null(Slot);
 		Assert.Equal("sound 11", Object.FindObjectOfType<AudioManager>().GetComponents<AudioSource>()[1].lastOneShot.name);
@@ -80,7 +80,7 @@ public class PlayTests
 	[Fact]
 	public void ThreeScattersStartFreeSpinsThatRunByThemselvesThenTheResultsShowTheirTotal()
 	{
-		Game.Start();
+		Game.FirstLaunch();
 		Random.InitState(41);
 		Game.Do("click MachineCard(Clone)", "click SpinButton", "wait 7.5");
 		Assert.Equal(5, Slot.GetFreeSpinsLeft());
@@ -123,7 +123,7 @@ public class PlayTests
 	public void ALevelUpShowsItsRewardsAndClosingItCreditsTheChipsSavesAndRaisesTheMaxBet()
 	{
 		string save = Game.NewSaveFolder();
-		Game.Start(save);
+		Game.FirstLaunch(save);
 		Game.Do("click MachineCard(Clone)");
 		Spins(3);
 		Assert.Equal("2", Game.Text("VIPLevelNumber"));
@@ -160,7 +160,7 @@ public class PlayTests
 	[Fact]
 	public void TheSimulatorRunsInBatchesAndRunsTillDoneFromTypedInputs()
 	{
-		Game.Start();
+		Game.FirstLaunch();
 		Game.Do("click MachineCard(Clone)", "click SimulatorButton", "click RunButton", "wait 0.5");
 		Assert.Null(Game.Find("RunButton"));
 		Game.Do("wait 60");

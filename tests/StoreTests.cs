@@ -7,7 +7,7 @@ public class StoreTests
 	public void TheStoreListsItsPacksAndABuyIsRefusedUnpaidAndCreditedWhenTheStorePays()
 	{
 		string save = Game.NewSaveFolder();
-		Game.Start(save);
+		Game.FirstLaunch(save);
 		string screen = Game.Do("click StoreButton", "screen");
 		Assert.Contains("RealCoins: 40,000\nPriceText: $1.99\nRealCoins: 100,000\nPriceText: $4.99\nSalesTagTextTop: MOST", screen);
 		Assert.Contains("RealCoins: 1,000,000\nPriceText: $49.99\nSalesTagTextTop: BEST", screen);
@@ -30,7 +30,7 @@ public class StoreTests
 	[Fact]
 	public void TheLaunchPromosBuyCoinsShowsTheErrorUnpaidAndAddsThePromoAmountWhenTheStorePays()
 	{
-		Game.Start();
+		Game.FirstLaunch();
 		MenuController menu = Object.FindObjectOfType<MenuController>();
 		menu.ShowPromoSale();
 		Assert.Contains("SaleErrorOKButton", Game.Do("click PromoButton", "screen"));
