@@ -14,7 +14,6 @@ namespace UnityEngine
 		public const float Step = 0.05f;
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return Step * timeScale; } }
-		public static float unscaledDeltaTime { get { return Step; } }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
@@ -40,7 +39,6 @@ namespace UnityEngine
 		}
 		public static string version = Setting("SLOTS_VERSION", "1.0");
 		public static SystemLanguage systemLanguage = Enum.TryParse(Setting("SLOTS_LANGUAGE", "English"), true, out SystemLanguage l) ? l : SystemLanguage.Unknown;
-		public static bool isEditor { get { return false; } }
 		/// <summary>Prints the address instead of opening a browser.</summary>
 		public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
 		public static void Quit() { EngineLoop.Quit(); }
@@ -55,18 +53,15 @@ namespace UnityEngine
 	{
 		static readonly bool verbose = Environment.GetEnvironmentVariable("SLOTS_LOG") == "1";
 		public static void Log(object message) { if (verbose) Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
-	public enum KeyCode { None, Return, Escape, Space, UpArrow, DownArrow, LeftArrow, RightArrow, Backspace, Tab, Menu, JoystickButton0 }
+	public enum KeyCode { None, Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, JoystickButton0 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
 		public TouchPhase phase;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public int fingerId;
 	}
 
 	/// <summary>The keyboard the example types into: a pressed key is down for one frame, up the next.</summary>
@@ -86,7 +81,6 @@ namespace UnityEngine
 		public static KeyCode Parse(string key) { return Enum.TryParse(key, true, out KeyCode k) ? k : KeyCode.None; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
 
 		internal static void NextFrame()
 		{
@@ -123,7 +117,6 @@ namespace UnityEngine
 		}
 		static int BigEndian(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
 		public byte[] EncodeToPNG() { return png ?? new byte[0]; }
-		public void Apply() { }
 	}
 
 	public class Sprite : Object
@@ -159,7 +152,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; endTime -= Time.realtimeSinceStartup; }
-		public void UnPause() { playing = true; endTime += Time.realtimeSinceStartup; }
 		void Start(AudioClip c)
 		{
 			playing = c != null;
@@ -171,14 +163,9 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public string lastPlayed;
-		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void Play(string state) { lastPlayed = state; }
 		public void Play(string state, int layer, float normalizedTime) { lastPlayed = state; }
 		public void StopPlayback() { }
-		public void SetTrigger(string name) { parameters[name] = true; lastPlayed = name; }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
 	}
 
 	public struct Keyframe
@@ -250,10 +237,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class Header : Attribute { public Header(string header) { } }
 	[AttributeUsage(AttributeTargets.Class)]
 	public class CreateAssetMenu : Attribute
 	{
@@ -264,17 +247,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-		public GameObject[] GetRootGameObjects() { return EngineLoop.roots.ToArray(); }
-	}
-
 	public static class SceneManager
 	{
 		/// <summary>Loads at the end of the frame, as Unity does.</summary>
 		public static void LoadScene(string sceneName) { EngineLoop.pendingScene = sceneName; }
-		public static Scene GetActiveScene() { return new Scene { name = EngineLoop.ActiveScene }; }
 	}
 }
 

@@ -27,12 +27,8 @@ namespace UnityEngine
 		}
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 
 		public void Rotate(Vector3 euler) { eulerAngles = eulerAngles + euler; }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
-		public void Translate(Vector3 v) { localPosition = localPosition + v; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -47,14 +43,6 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 			if (was != gameObject.activeInHierarchy) EngineLoop.Propagate(gameObject, !was);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(parentField == null ? 0 : parentField.children.Count - 1); }
-		public void SetSiblingIndex(int index)
-		{
-			if (parentField == null) return;
-			parentField.children.Remove(this);
-			parentField.children.Insert(index, this);
-		}
 
 		internal virtual void CopyFrom(Transform t)
 		{
@@ -68,7 +56,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta;
 		public Vector2 anchoredPosition;
-		public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
 		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
 		public void GetWorldCorners(Vector3[] corners)
 		{
@@ -85,9 +72,6 @@ namespace UnityEngine
 			var r = (RectTransform)t;
 			sizeDelta = r.sizeDelta;
 			anchoredPosition = r.anchoredPosition;
-			anchorMin = r.anchorMin;
-			anchorMax = r.anchorMax;
-			pivot = r.pivot;
 		}
 	}
 }

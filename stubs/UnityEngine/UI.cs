@@ -7,20 +7,15 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>
-	/// Runtime listeners, plus persistent calls (a target, a method name and an optional argument)
-	/// as a scene file holds them, which a prefab copy points at its own objects.
+	/// Persistent calls (a target, a method name and an optional argument) as a scene file holds
+	/// them, which a prefab copy points at its own objects.
 	/// </summary>
 	public abstract class UnityEventBase
 	{
 		internal List<(Object target, string method, object[] args)> persistent = new List<(Object, string, object[])>();
-		protected List<Delegate> listeners = new List<Delegate>();
 
 		public void AddPersistentListener(Object target, string method, params object[] args) { persistent.Add((target, method, args)); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 
 		protected void InvokeAll(object[] dynamicArgs)
 		{
@@ -33,29 +28,23 @@ namespace UnityEngine.Events
 				try { m.Invoke(call.target, args); }
 				catch (TargetInvocationException e) { EngineLoop.Report(e); }
 			}
-			foreach (Delegate d in listeners.ToList()) d.DynamicInvoke(dynamicArgs);
 		}
 
 		internal UnityEventBase Copy(Func<Object, Object> remap)
 		{
 			var copy = (UnityEventBase)MemberwiseClone();
 			copy.persistent = persistent.Select(p => (remap(p.target), p.method, p.args)).ToList();
-			copy.listeners = new List<Delegate>();
 			return copy;
 		}
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void Invoke() { InvokeAll(new object[0]); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
 	}
 }
@@ -201,41 +190,28 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public class SubmitEvent : UnityEvent<string> { }
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public string text = "";
-		public bool isFocused;
-		public void ActivateInputField() { isFocused = true; }
-		public void DeactivateInputField() { isFocused = false; }
 	}
 
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
-	}
-
-	public class RawImage : Graphic
-	{
-		public Texture2D texture;
 	}
 
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
-		public float horizontalNormalizedPosition, verticalNormalizedPosition;
+		public float horizontalNormalizedPosition;
 	}
 }
