@@ -155,6 +155,12 @@ public class PlayTests
 		Assert.True(GlobalVars.Instance.ServerError);
 		Assert.Null(Game.Find("PromoThanks"));
 		Assert.NotNull(Game.Find("SpinButton"));
+
+		using (new FileServer()) Game.Start(Game.Saved(100), ServerTests.Server);
+		Game.Do("click MachineCard(Clone)", "click SpinButton", "click OutOfChipsBackButton", "click ThanksForPlayingCloseButton");
+		Assert.Equal("Play Now!", Game.Text("PromoThanksButtonText"));
+		Game.Do("click PromoThanksCloseButton");
+		Assert.NotNull(Game.Find("HomeButton"));
 	}
 
 	[Fact]
