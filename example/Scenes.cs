@@ -320,6 +320,7 @@ public static class Scenes
 			f.SetValue(help, Label(f.Name, help.HelpScreens[f.Name.StartsWith("menu1") ? 0 : 1]));
 		}
 		selector.HelpLeftArrowButton = help.LeftArrow = Btn("HelpLeftArrow", help.gameObject, help, "LeftArrowClicked");
+		help.LeftArrow.gameObject.SetActive(false);
 		selector.HelpRightArrowButton = help.RightArrow = Btn("HelpRightArrow", help.gameObject, help, "RightArrowClicked");
 		selector.HelpMenu = help;
 

@@ -61,6 +61,7 @@ public class MenuTests
 		Game.Do("click HelpButton");
 		Assert.Equal("Royal Flush", Game.Text("menu1_royalflush"));
 		Assert.Null(Game.Find("menu2_desc"));
+		Assert.Null(Game.Find("HelpLeftArrow"));
 		Game.Do("click HelpRightArrow");
 		Assert.NotNull(Game.Find("menu2_desc"));
 		Game.Do("click HelpLeftArrow", "click HelpLeftArrow", "click BackButton");
