@@ -232,7 +232,7 @@ public class Hand
         return false;
     }
     /// <summary>
-    /// Marks every dealt card whose value equals the first adjacent pair of Jacks.
+    /// Marks every dealt card whose value equals the first adjacent pair of Jacks or higher.
     /// </summary>
     bool IsJaksOrBetter()
     {
@@ -241,7 +241,7 @@ public class Hand
         {
             if (sortCloneCards[i].value == sortCloneCards[i + 1].value)
             {
-                if (sortCloneCards[i].value == Value.Jack)
+                if (sortCloneCards[i].value >= Value.Jack)
                 {
                     for (int index = 0; index < count; index++)
                     {

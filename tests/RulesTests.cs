@@ -44,6 +44,8 @@ public class RulesTests
 	[InlineData("QS 2H QD 9C QH", HandResult.ThreeOfAKind, "10101")]
 	[InlineData("8S 5H 8D 5C 2H", HandResult.TwoPair, "11110")]
 	[InlineData("JS 4H JD 9C 2H", HandResult.JaksOrBetter, "10100")]
+	[InlineData("3S AH 9D AC 2H", HandResult.JaksOrBetter, "01010")]
+	[InlineData("TS 4H 8D TC 2H", HandResult.None, "00000")]
 	[InlineData("2S 5H 8D JC KH", HandResult.None, "00000")]
 	public void CheckResultScoresEachHand(string dealt, HandResult expected, string marks)
 	{
