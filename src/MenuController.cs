@@ -289,6 +289,7 @@ public class MenuController : MonoBehaviour
         }
         else
         {
+            HidePopUps();
             SlotMachine.GetComponent<SlotMachineController>().ShowHud(true);
             PlayerHud.GetComponent<PlayerHudController>().ShowHomeButton(true);
             ButtonSelectorController.Instance.SelectSpinButton();
@@ -408,6 +409,12 @@ public class MenuController : MonoBehaviour
         ShowPopUp(PopUpStates.PromoMachineSale);
         ButtonSelectorController.Instance.SelectPromoMachineButton();
         GoogleAnalyticsController.reportPromoMachineScreen();
+    }
+
+    public void ShowOutOfChipsPromo()
+    {
+        ShowPopUp(PopUpStates.OutOfChipsPromo);
+        ButtonSelectorController.Instance.SelectOutOfChipsPromoBuyButton();
     }
 
     public void ShowPopUpNotice()

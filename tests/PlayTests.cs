@@ -139,7 +139,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void OutOfChipsBuysBetTimesNineTimesThirtyOrLeadsBackToThanksForPlaying()
+	public void OutOfChipsBuysBetTimesNineTimesThirtyOrLeadsBackToThanksForPlayingAndWithTheServerShowsItsPromo()
 	{
 		Game.Start(Game.Saved(100));
 		Game.Do("click MachineCard(Clone)", "click SpinButton");
@@ -154,10 +154,15 @@ public class PlayTests
 		Game.Do("click ThanksForPlayingCloseButton");
 		Assert.True(GlobalVars.Instance.ServerError);
 		Assert.Null(Game.Find("PromoThanks"));
+		Assert.Null(Game.Find("ThanksForPlaying"));
 		Assert.NotNull(Game.Find("SpinButton"));
 
 		using (new FileServer()) Game.Start(Game.Saved(100), ServerTests.Server);
-		Game.Do("click MachineCard(Clone)", "click SpinButton", "click OutOfChipsBackButton", "click ThanksForPlayingCloseButton");
+		Game.Do("click MachineCard(Clone)", "click SpinButton");
+		Assert.Equal("Buy Now!", Game.Text("OutOfChipsPromoButtonText"));
+		Game.Do("click OutOfChipsPromoCloseButton");
+		Assert.NotNull(Game.Find("ThanksForPlaying"));
+		Game.Do("click ThanksForPlayingCloseButton");
 		Assert.Equal("Play Now!", Game.Text("PromoThanksButtonText"));
 		Game.Do("click PromoThanksCloseButton");
 		Assert.NotNull(Game.Find("HomeButton"));
