@@ -136,6 +136,14 @@ public class ServerController : MonoBehaviour {
         }
         if(!GlobalVars.Instance.ServerError) {
             StartCoroutine(GlobalVars.Instance.LoadPopupNoticeImage());
+            bool newImages = GlobalVars.Instance.ServerPromoVersion != GlobalVars.Instance.Promo.PromoVersion;
+            StartCoroutine(GlobalVars.Instance.Promo.SavePromoImageToFile(newImages, "A"));
+            StartCoroutine(GlobalVars.Instance.PromoB.SavePromoImageToFile(newImages, "B"));
+            StartCoroutine(GlobalVars.Instance.PromoOOC.SavePromoImageToFile(newImages, "OOC"));
+            StartCoroutine(GlobalVars.Instance.PromoMachine.SavePromoImageToFile(newImages, "Machine"));
+            for(int i = 0; i < GlobalVars.Instance.PromoThanks.Count; i++) {
+                StartCoroutine(GlobalVars.Instance.PromoThanks[i].SavePromoImageToFile(newImages, "Thanks" + i));
+            }
         }
 
         GlobalVars.Instance.Promo.PromoVersion = GlobalVars.Instance.ServerPromoVersion;

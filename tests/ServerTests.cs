@@ -111,11 +111,13 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void TheLaunchPromoOpensAtALaterLaunchNotOverTheWelcome()
+	public void TheLaunchPromoOpensAtALaterLaunchNotOverTheWelcomeWithItsSavedImage()
 	{
 		string folder = Game.NewSaveFolder();
 		Assert.DoesNotContain("PromoButton", Launch(folder));
-		Assert.Contains("PromoButtonText: Buy Now!", Launch(folder));
+		string screen = Launch(folder);
+		Assert.Contains("PromoButtonText: Buy Now!", screen);
+		Assert.Contains("PromoImage: [file:///" + folder + "/PromoA.png]", screen);
 		Assert.True(GlobalVars.Instance.PromoActive);
 	}
 
