@@ -394,6 +394,7 @@ public static class Scenes
 		LanguageController language = Add<LanguageController>("Languages", popups, false);
 		language.buttonList = Enumerable.Range(0, 6).Select(i => Btn("Language" + (Enum.GetName(typeof(Language), i) ?? i.ToString()), language.gameObject, language, "OnChangeLanguageBtn", i)).ToArray();
 		language.checkmarkList = language.buttonList.Select(b => Add<Image>(b.name + "Check", b.gameObject, false)).Select(i => { i.sprite = Art("check"); return i.gameObject; }).ToArray();
+		language.buttonList[3].gameObject.SetActive(false); // no language has the value 3
 		selector.LanguageSettingsButton = language.buttonList[0];
 		Btn("LanguagesCloseButton", language.gameObject, menu, "HidePopUps");
 
