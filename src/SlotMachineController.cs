@@ -462,14 +462,14 @@ public class SlotMachineController : MonoBehaviour
                 GoogleAnalyticsController.reportSpinEvent(totalBet);
                 GlobalVars.Instance.ChipsUsedPerSession += totalBet;
                 GlobalVars.Instance.HACKDONOTREPORT0NOGAMEPLAY = false;
-            } else if (GlobalVars.Instance.PromoOOC.PromoOn == 1) {
-				GlobalVars.Instance.CurrentPromo = GlobalVars.PromoType.OutOfChips;
-				GlobalVars.Instance.GoToThanks = true;
-				MenuSystem.ShowOutOfChipsPromo();
-				AutoSpin = false;
-                EnableButtons(true);
             } else {
-				MenuSystem.ShowOutOfChips();
+				if (GlobalVars.Instance.PromoOOC.PromoOn == 1) {
+					GlobalVars.Instance.CurrentPromo = GlobalVars.PromoType.OutOfChips;
+					GlobalVars.Instance.GoToThanks = true;
+					MenuSystem.ShowOutOfChipsPromo();
+				} else {
+					MenuSystem.ShowOutOfChips();
+				}
 				AutoSpin = false;
                 EnableButtons(true);
             }
