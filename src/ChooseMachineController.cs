@@ -170,9 +170,9 @@ public class ChooseMachineController : MonoBehaviour
                 MachinesObject.MachinesData[id].IsUnlocked = true;
                 MachinePrefabs[id].GetComponent<MachinePrefabController>().UnlockMachine();
                 GlobalVars.Instance.Player.MachinesToUnlock--;
+                GlobalVars.Instance.Player.UnlockedMachines.Add(id);
                 ShowMachinesToUnlock((int)GlobalVars.Instance.Player.MachinesToUnlock);
 
-                GlobalVars.Instance.Player.UnlockedMachines.Add(id);
                 GlobalVars.Instance.SaveData();
                 AudioManager.Instance.PlaySFXOneShot(10);
                 //analytics tracking

@@ -288,6 +288,7 @@ public class GlobalVars : MonoBehaviour
 		{
 			PopupNoticeImage = www.texture;
 		}
+		www.Dispose();
 	}
 
 	public void LoadData()
@@ -698,14 +699,13 @@ public class GlobalVars : MonoBehaviour
 		public ulong Spins
 		{
 			get { return spins; }
-			// Raises OnChipsChanged with the chip balance, not OnSpinsChanged.
 			set
 			{
 				spins = value;
 
-				if (OnChipsChanged != null)
+				if (OnSpinsChanged != null)
 				{
-					OnChipsChanged(chips);
+					OnSpinsChanged(spins);
 				}
 			}
 		}

@@ -139,7 +139,7 @@ public class GoogleAnalyticsController : MonoBehaviour
 				GlobalVars.Instance.SpinsPerSession = 0uL;
 				GlobalVars.Instance.HACKDONOTREPORT0NOGAMEPLAY = true;
 			}
-			else if (GlobalVars.Instance.ChipsUsedPerSession >= 0uL)
+			else if (GlobalVars.Instance.ChipsUsedPerSession > 0uL)
 			{
 				reportChipsUsedPerSessionEvent();
 				reportChipsWonPerSessionEvent();

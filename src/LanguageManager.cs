@@ -67,10 +67,11 @@ public class LanguageManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// A second instance throws before it can reach the Destroy branch below.
+		// A second instance, as a reloaded scene brings, destroys itself and keeps the first.
 		if (instance != null)
 		{
-			throw new Exception("Only one " + GetType().ToString() + " instance can be created per level.");
+			UnityEngine.Object.Destroy(base.gameObject);
+			return;
 		}
 		instance = this;
 		if (!created)

@@ -340,6 +340,14 @@ public class MenuController : MonoBehaviour
     {
         int current = (int)PopUpStates.PopUpNotice;
         Popups[current].SetActive(false);
+        // The launch promo the notice sat on stays open, with its own close logic, and takes the
+        // selection back.
+        if (Popups[(int)PopUpStates.PromoSale].activeSelf)
+        {
+            CurrentPopUp = PopUpStates.PromoSale;
+            ButtonSelectorController.Instance.SelectPromoButton();
+            return;
+        }
         // ClearPopUps sees PopUpNotice as current, so closing a notice never fires the PromoB
         // callback.
         ClearPopUps();
@@ -381,7 +389,7 @@ public class MenuController : MonoBehaviour
         }
 
         // Closing PromoBSale only arms the flag; the callback fires when the confirmed or failed
-        // sale popup closes after it.
+        // sale popup closes after it, telling which of the two it was.
         if (CurrentPopUp == PopUpStates.PromoBSale)
         {
             HACKPROMOBSALECLOSE = true;
@@ -391,8 +399,7 @@ public class MenuController : MonoBehaviour
             if (HACKPROMOBSALECLOSE)
             {
                 HACKPROMOBSALECLOSE = false;
-                // The callback always receives success, even if the sale popup was the error one.
-                PromoCloseCallback();
+                PromoCloseCallback(CurrentPopUp == PopUpStates.ConfirmedSale);
             }
         }
     }
@@ -564,11 +571,11 @@ public class MenuController : MonoBehaviour
         }
     }
 
-    public void PromoCloseCallback()
+    public void PromoCloseCallback(bool success = true)
     {
         if (InternalCallback != null)
         {
-            InternalCallback(true, "ok");
+            InternalCallback(success, success ? "ok" : "error");
         }
     }
 

@@ -245,6 +245,12 @@ public class ServerController : MonoBehaviour {
                 success = false;
                 error = www.error;
             }
+        } else {
+            WWW www = new WWW("file:///" + Application.persistentDataPath + "/" + GlobalVars.Instance.ServerGameDataVersion + ".txt");
+            yield return www;
+            if(www.error == null) {
+                jsonData = www.text;
+            }
         }
 
         if(success) {

@@ -55,7 +55,8 @@ public class ServerTests
 	[Fact]
 	public void StartUpTakesTheServersDataAndWithoutItTheBuiltInDataWithTheOnlineButtonsHidden()
 	{
-		Launch(Game.NewSaveFolder());
+		string folder = Game.NewSaveFolder();
+		Launch(folder);
 		Assert.False(GlobalVars.Instance.ServerError);
 		Assert.Equal(50000ul, Game.Player.Chips);
 		Assert.Equal(750000, GlobalVars.Instance.Promo.PromoAmount);
@@ -73,6 +74,13 @@ public class ServerTests
 		Assert.Contains("StoreButton", screen);
 		Assert.DoesNotContain("MoreGamesButton", screen);
 		Assert.Empty(EngineLoop.Errors);
+
+		// The built-in admin data names version 777065: a game data file cached under it is read.
+		string cached = Game.NewSaveFolder();
+		Directory.CreateDirectory(cached);
+		File.Copy(Path.Combine(folder, "777100.txt"), Path.Combine(cached, "777065.txt"));
+		Launch(cached, server: false);
+		Assert.Equal(50000ul, Game.Player.Chips);
 	}
 
 	[Fact]
