@@ -16,6 +16,9 @@ public class PayoutsScreenController : MonoBehaviour
     {
         int machine = GlobalVars.Instance.Player.SelectedMachine;
 
+        // Rows left from another machine are hidden; the slot rows below show again.
+        foreach (PayoutsItem item in PayoutObjects) item.gameObject.SetActive(false);
+
 		if (Machine.MachinesData[machine].gameType == GameType.SlotMachine)
 		{
 			// SET UP ALL the payouts

@@ -139,15 +139,16 @@ public class Hand
         return true;
     }
     /// <summary>
-    /// Needs each sorted value to be exactly one below the previous one, e.g. 9,8,7,6,5. Any
-    /// duplicate value fails at once.
+    /// Needs each sorted value to be exactly one below the previous one, e.g. 9,8,7,6,5, or an
+    /// Ace above 5,4,3,2, where the Ace plays low. Any duplicate value fails at once.
     /// </summary>
     bool IsStraight(bool bCheck = false)
     {
         int count = sortCloneCards.Count;
         for (int i = 0; i < count - 1; i++)
         {
-            if ((sortCloneCards[i].value - sortCloneCards[i + 1].value) != 1) return false;
+            if ((sortCloneCards[i].value - sortCloneCards[i + 1].value) != 1 &&
+                !(i == 0 && sortCloneCards[0].value == Value.Ace && sortCloneCards[1].value == Value._5)) return false;
 
         }
         if (bCheck)

@@ -222,6 +222,7 @@ public class SimulatorController : MonoBehaviour
         SpinsPerDay = 0;
         CoinsPerDay = 0;
         Days = 0;
+        FreeSpins = 0;
 
         SimulationPlayer = new GlobalVars.SlotsPlayer();
         SimulationPlayer.ExperienceTarget = SMTest.GetExperienceTarget(SimulationPlayer.Level);
@@ -240,6 +241,11 @@ public class SimulatorController : MonoBehaviour
         {
             return;
         }
+        // ulong.Parse throws on empty, negative or non-numeric input before the buttons hide and
+        // the run flag is set, so a bad input starts nothing.
+        SpinsPerDay = ulong.Parse(SpinsDayInput.text);
+        ulong Chips = ulong.Parse(StartingCoinsInput.text);
+        CoinsPerDay = ulong.Parse(CoinsDayInput.text);
         RunButton.SetActive(false);
         SpinTillDoneButton.SetActive(false);
         RunningSimulation = true;
@@ -247,15 +253,11 @@ public class SimulatorController : MonoBehaviour
         InfiniteMoneyMode = false;
         MaxSpinsToSimulate = 1000000;
 
-        // ulong.Parse throws on empty, negative or non-numeric input, and the run flag is already
-        // set, leaving the simulation running with the old settings and both buttons hidden.
-        SpinsPerDay = ulong.Parse(SpinsDayInput.text);
-        ulong Chips = ulong.Parse(StartingCoinsInput.text);
-        CoinsPerDay = ulong.Parse(CoinsDayInput.text);
         // The first day's top-up is added at the start, e.g. 1000 starting coins and 500 per day
         // begin at 1500.
         Chips += CoinsPerDay;
         Days = 0;
+        FreeSpins = 0;
 
         SimulationPlayer = new GlobalVars.SlotsPlayer();
         SimulationPlayer.ExperienceTarget = SMTest.GetExperienceTarget(SimulationPlayer.Level);

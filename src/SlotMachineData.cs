@@ -53,11 +53,10 @@ public class SlotMachineData : ScriptableObject
                 {
                     // The first CSV row is a header. Row i+1 fills Symbols[i]: column 1 is Odds,
                     // column 2 is SymbolType, and columns 3 to 7 are the five payout multipliers.
-                    string[] lines = CSVData.text.Split(new[] { "\n"[0] });
+                    string[] lines = CSVData.text.TrimEnd().Split(new[] { "\n"[0] });
                     int symbolCount = lines.Length - 1;
-                    // Extra CSV rows beyond the Symbols array are ignored. A trailing newline
-                    // gives an empty last row, which is parsed if it falls within the symbol
-                    // count.
+                    // Extra CSV rows beyond the Symbols array are ignored. A trailing newline is
+                    // trimmed first, so it gives no empty row.
                     if (symbolCount > Symbols.Length) {
                         symbolCount = Symbols.Length;
                     }

@@ -33,9 +33,8 @@ public class VIPLevelController : MonoBehaviour
         if(Levels == null)
         {
             // The first line is a header and is skipped, so level i comes from line i.
-            string[] lines = ImportData.text.Split("\n"[0]);		 
-	    	// Assumes the text ends with a newline, which leaves an empty last entry that is not
-	    	// parsed.
+            string[] lines = ImportData.text.TrimEnd().Split("\n"[0]);		 
+	    	// A trailing newline is trimmed first, so no empty last entry is parsed.
 	    	int lineCount = lines.Length - 1;   	    	
             Levels = new List<VIPLevel>();
             for (int i = 1; i <= lineCount; ++i)

@@ -94,12 +94,13 @@ public class WheelController : MonoBehaviour
         HasBonus = hasBonus;
 
         InitReel();
-        // Fills the first window so the reel shows symbols before the first spin.
-        GetWinningSymbols(0);
+        // Fills the result window so the reel shows symbols before the first spin, which starts
+        // from them.
+        GetWinningSymbols(SymbolsToSpin);
 
         for (int Index = 0; Index < Icons.Length; Index++)
         {
-            SetIcon(Index, Index);
+            SetIcon(Index, Index + SymbolsToSpin);
         }
 
         // Four full pulse cycles over one line animation; e.g. 2 seconds gives about 12.57 radians
@@ -170,8 +171,8 @@ public class WheelController : MonoBehaviour
         if (MachineData.UseReelStrip)
         {
             // Walks backwards from the result position so the filler reads as the strip contents
-            // leading up to it.
-            ReelStripStart -= SymbolsToSpin;
+            // leading up to it, its last cell next to the result.
+            ReelStripStart -= SymbolsToSpin - Icons.Length;
 
             // Wraps a negative start back onto the strip; a loop because SymbolsToSpin can exceed
             // the strip length.
@@ -283,12 +284,17 @@ public class WheelController : MonoBehaviour
     int GetSymbolByOdds()
     {
         // Weighted pick: subtract each symbol's odds until the draw goes negative; e.g. odds 5,3,2
-        // and a draw of 6 gives symbol 1. Falls back to symbol 0 if nothing matches.
+        // and a draw of 6 gives symbol 1. Falls back to symbol 0 if nothing matches. Bonus
+        // symbols take part only as they do in TotalOdds.
         int random = UnityEngine.Random.Range(0, TotalOdds);
         int Symbol = 0;
 
         for (int index = 0; index < MachineData.Symbols.Length; index++)
         {
+            if (!HasBonus && MachineData.Symbols[index].SymbolType == SlotMachineController.BONUS_SYMBOL)
+            {
+                continue;
+            }
             random -= MachineData.Symbols[index].Odds;
             if (random < 0)
             {
@@ -572,8 +578,8 @@ public class WheelController : MonoBehaviour
                                 bool DuplicateFound = false;
 
                                 // Rejects a cell whose neighbour on either side, with wraparound,
-                                // already holds this symbol.
-                                if (!MachineData.AllowDuplicates)
+                                // already holds this symbol, until a full scan has found none.
+                                if (!MachineData.AllowDuplicates && LoopCount <= TotalOdds * 2)
                                 {
                                     int NewLocation = Location + 1;
 
@@ -623,8 +629,8 @@ public class WheelController : MonoBehaviour
                             }
                             LoopCount++;
 
-                            // Only logs; if no cell fits the non-duplicate rule, this loop keeps
-                            // running.
+                            // Past a full scan no cell fits the non-duplicate rule, so the rule is
+                            // dropped for the rest of this symbol and the next empty cell is taken.
                             if (LoopCount > TotalOdds * 2)
                             {
                                 Debug.Log("WTF");

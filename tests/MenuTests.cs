@@ -73,7 +73,9 @@ public class MenuTests
 
 		Game.Player.MachinesToUnlock = 1;
 		Game.Do("click MachineCard(Clone)#3", "click MachineCard(Clone)#3", "click PayoutsButton");
-		Assert.Contains("PayoutLines9: [9 pay lines]", Game.Do("screen"));
+		string screen = Game.Do("screen");
+		Assert.Contains("PayoutLines9: [9 pay lines]", screen);
+		Assert.DoesNotContain("Payout1Icon", screen);
 	}
 
 	[Fact]

@@ -134,6 +134,7 @@ public class PlayTests
 		Assert.Equal(chips + 2000, Game.Player.Chips);
 		Assert.Equal("100", Game.Text("Bet"));
 		Assert.Equal(5000ul, Game.Player.ExperienceTarget);
+		Assert.Empty(EngineLoop.Errors);
 		Game.Start(save);
 		Assert.Equal((2, chips + 2000), (Game.Player.Level, Game.Player.Chips));
 	}
@@ -171,14 +172,20 @@ public class PlayTests
 	[Fact]
 	public void TheSimulatorRunsInBatchesAndRunsTillDoneFromTypedInputs()
 	{
-		Game.FirstLaunch();
-		Game.Do("click MachineCard(Clone)", "click SimulatorButton", "click RunButton", "wait 0.5");
+		Game.Start(seed: 41);
+		Game.Do("click CollectButton", "wait 3", "click MachineCard(Clone)", "click SimulatorButton", "click RunButton", "wait 0.5");
 		Assert.Null(Game.Find("RunButton"));
 		Game.Do("wait 60");
 		Assert.Equal("1000000", Game.Text("TotalSpinsText"));
 		Assert.InRange(float.Parse(Game.Text("RTPText"), System.Globalization.CultureInfo.InvariantCulture), 80f, 110f);
 
-		Game.Do("type StartingCoinsInput 5000", "type SpinsDayInput 10", "type CoinsDayInput 100", "click RunTillDoneButton", "wait 5");
+		// That run stopped with free spins still due; the next run owes none of them.
+		var simulator = Object.FindObjectOfType<SimulatorController>();
+		simulator.SpinsPerFrame = 1;
+		Game.Do("type StartingCoinsInput 5000", "type SpinsDayInput 10", "type CoinsDayInput 100", "click RunTillDoneButton");
+		Assert.Equal("0", Game.Text("TotalFreeSpinsText"));
+		simulator.SpinsPerFrame = 1000;
+		Game.Do("wait 5");
 		Assert.True(ulong.Parse(Game.Text("CoinsLeftText")) < ulong.Parse(Game.Text("BetPerSpinText")));
 		Assert.NotNull(Game.Find("RunButton"));
 

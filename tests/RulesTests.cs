@@ -32,6 +32,15 @@ public class RulesTests
 		Assert.Equal("", SaveManager.GetString("chips1", ""));
 	}
 
+	[Fact]
+	public void APlayTableEndingInANewlineFillsItsRowsAndLeavesTheSymbolsPastThem()
+	{
+		var machine = new SlotMachineData { gameType = GameType.SlotMachine, Symbols = new[] { new SlotMachineData.SymbolInfo(), new SlotMachineData.SymbolInfo() } };
+		machine.CSVData = new TextAsset("Symbol,Odds,SymbolType,Pay1,Pay2,Pay3,Pay4,Pay5\nCherry,12,0,0,0,10,25,80\n");
+		machine.LoadCSVData();
+		Assert.Equal((12, 80, 20), (machine.Symbols[0].Odds, machine.Symbols[0].Payouts[4], machine.Symbols[1].Odds));
+	}
+
 	// Cards are rank then suit ("TS" is the ten of spades); marks show which dealt cards the result marks.
 	[Theory]
 	[InlineData("AS KS QS JS TS", HandResult.RoyalFlush, "11111")]
@@ -41,6 +50,7 @@ public class RulesTests
 	[InlineData("8S 8H 3D 3C 8D", HandResult.FullHouse, "11111")]
 	[InlineData("2D 9D KD 4D 7D", HandResult.Flush, "11111")]
 	[InlineData("6S 7H 8D 9C TS", HandResult.Straight, "11111")]
+	[InlineData("4S AH 2D 5C 3H", HandResult.Straight, "11111")]
 	[InlineData("QS 2H QD 9C QH", HandResult.ThreeOfAKind, "10101")]
 	[InlineData("8S 5H 8D 5C 2H", HandResult.TwoPair, "11110")]
 	[InlineData("JS 4H JD 9C 2H", HandResult.JaksOrBetter, "10100")]
