@@ -93,6 +93,8 @@ public class AudioManager : MonoBehaviour
 			CurrentMusicIndex = musicIndex;
 			MusicSources[0].clip = Music[musicIndex];
 			MusicSources[0].loop = loop;
+			// A new track plays at full volume, even after a pause faded the last one out.
+			MusicSources[0].volume = 1.0f;
 			MusicSources[0].Play();
 		}
 	}
@@ -164,7 +166,7 @@ public class AudioManager : MonoBehaviour
 
 	private void PauseFinished() {
 
-		// A resume started during the fade clears the flag, so the pause is skipped.
+		// A resume started during the fade stops it and clears the flag, so the pause is skipped.
 		if ( MusicSources[0].isPlaying && IsRampingDown ) {
 			MusicSources[0].Pause();	
 		}
@@ -182,10 +184,12 @@ public class AudioManager : MonoBehaviour
 			return;
 		}
 
-		if ( !MusicSources[0].isPlaying ) {
+		// A pause still fading out is stopped, so the music keeps playing and fades back up.
+		if ( !MusicSources[0].isPlaying || IsRampingDown ) {
+			StopAllCoroutines();
 			IsRampingDown = false;
-			// The fade runs on the paused source, and ResumeFinished plays it only once the fade
-			// ends, so the volume change is heard only after it reaches full volume.
+			// Playback starts at once, from the faded volume, so the fade up is heard.
+			ResumeFinished();
 			StartCoroutine(RampVolume(1.0f, RampUpTime, new VolumeRampDone( ResumeFinished) ) );
 		}
 	}
@@ -221,6 +225,7 @@ public class AudioManager : MonoBehaviour
 			yield return null;
         }
 
+		MusicSources[0].volume = targetVolume;
 		rampDone();
      }
 }

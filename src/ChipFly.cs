@@ -110,9 +110,10 @@ public class ChipFly : MonoBehaviour {
 
 	public void Launch(bool bonus, int totalCoinsLaunched) {
 		
+		// Replaces any launch still in progress; chips already flying keep their targets and are
+		// counted until they land.
+		FlyingCount += totalCoinsLaunched - LaunchCount;
 		LaunchCount = totalCoinsLaunched;
-		// Replaces any launch still in progress; chips already flying keep their targets.
-		FlyingCount = totalCoinsLaunched;
 		
 
 		if ( bonus ) {

@@ -73,9 +73,8 @@ public class CoinFly : MonoBehaviour
             if (CoinSprites[i].activeSelf)
             {
                 CoinSprites[i].transform.position = Vector3.Lerp(CoinSprites[i].transform.position, LaunchTarget, 0.1f);
-                // A coin is retired when its distance from the origin comes within 0.2 of the
-                // target's distance from the origin, not by its distance to the target.
-                if (Mathf.Abs(CoinSprites[i].transform.position.magnitude - LaunchTarget.magnitude) < 0.2f)
+                // A coin is retired when it comes within 0.2 of the target.
+                if ((CoinSprites[i].transform.position - LaunchTarget).magnitude < 0.2f)
                 {
                     CoinSprites[i].SetActive(false);
                 }

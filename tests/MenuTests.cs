@@ -152,5 +152,13 @@ public class MenuTests
 		Game.Do("click SpinButton", "wait 1");
 		Assert.True(Music.isPlaying);
 		Assert.InRange(Music.volume, 0.8f, 1f);
+
+		// A spin during the fade-out keeps the music; a new track after a pause plays at full volume.
+		var slot = Object.FindObjectOfType<SlotMachineController>();
+		while (slot.GetMachineState() != SlotMachineController.SlotMachineState.AnimateEachLine) Game.Do("wait 0.05");
+		Game.Do("click SpinButton", "wait 1");
+		Assert.True(Music.isPlaying);
+		Game.Do("wait 8", "click LevelUpCloseButton", "wait 1", "click HomeButton");
+		Assert.Equal(("music 0", true, 1f), (Music.clip.name, Music.isPlaying, Music.volume));
 	}
 }
