@@ -3,6 +3,17 @@ using Xunit;
 
 public class StoreTests
 {
+	/// <summary>Clicks a buy button while the store stand-in pays, as only a test may make it.</summary>
+	static void ClickPaid(string name)
+	{
+		try
+		{
+			AppStore.Pays = true;
+			Game.Do("click " + name);
+		}
+		finally { AppStore.Pays = false; }
+	}
+
 	[Fact]
 	public void TheStoreListsItsPacksAndABuyIsRefusedUnpaidAndCreditedWhenTheStorePays()
 	{
@@ -14,12 +25,7 @@ public class StoreTests
 		Assert.Contains("SaleErrorOKButton", Game.Do("click BuyButton", "screen"));
 		Assert.Equal(25000ul, Game.Player.Chips);
 		Assert.DoesNotContain("SaleErrorOKButton", Game.Do("click SaleErrorOKButton", "screen"));
-		try
-		{
-			AppStore.Pays = true;
-			Game.Do("click BuyButton#2");
-		}
-		finally { AppStore.Pays = false; }
+		ClickPaid("BuyButton#2");
 		Assert.Equal(125000ul, Game.Player.Chips);
 		Assert.Equal("You have purchased 100000 chips!", Game.Text("SuccessText"));
 		Assert.Empty(EngineLoop.Errors);
@@ -36,12 +42,7 @@ public class StoreTests
 		Assert.Contains("SaleErrorOKButton", Game.Do("click PromoButton", "screen"));
 		Assert.Equal(25000ul, Game.Player.Chips);
 		menu.ShowPromoSale();
-		try
-		{
-			AppStore.Pays = true;
-			Game.Do("click PromoButton");
-		}
-		finally { AppStore.Pays = false; }
+		ClickPaid("PromoButton");
 		Assert.Equal(1025000ul, Game.Player.Chips);
 		Assert.Equal("You have purchased 1000000 chips!", Game.Text("SuccessText"));
 		Assert.Empty(EngineLoop.Errors);
